@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EnemyTurretShip : MonoBehaviour
+{
+    public GameObject target;
+    public bool destroyed;
+    void Update()
+    {
+        if (!destroyed && target != null)
+            transform.right = -((Vector2)target.transform.position - (Vector2)transform.position);
+    }
+}
