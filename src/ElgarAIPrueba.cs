@@ -9,6 +9,11 @@ public class ElgarAIPrueba : MonoBehaviour
     public float angle;
     public Rigidbody2D rb;
 
+    void Start()
+    {
+        player = GameObject.Find("Player");
+    }
+
     void FixedUpdate()
     {
         angle = Vector2.SignedAngle(transform.up, (player.transform.position - transform.position));

@@ -11,6 +11,7 @@ public class EnemyAIDwarfs : MonoBehaviour
     public GameObject ck3;
     private bool check1 = true;
     public GameObject enemy;
+    GameObject player;
     Rigidbody2D rb, rbEnemy;
     Vector2 backPoint;
     public int sailState;
@@ -38,6 +39,7 @@ public class EnemyAIDwarfs : MonoBehaviour
     void Start()
     {
         enemyHealth = GetComponent<EnemyHealth>();
+        player = GameObject.Find("Player");
         engine = GetComponentInChildren<Engine>();
         rb = GetComponent<Rigidbody2D>();
         sailState = 3;
@@ -63,6 +65,10 @@ public class EnemyAIDwarfs : MonoBehaviour
 
     void FixedUpdate()
     {
+        if (enemy == null && player != null && Vector2.Distance(transform.position, player.transform.position) <= agroDistance)
+        {
+            enemy = player;
+        }
         // Engine health of 30 out of 60 halves both turning torque and thrust.
         speedReduction = (float)engine.engineHealth / (float)engine.engineMaxHealth;
 

@@ -6,6 +6,7 @@ using UnityEngine;
 public class EnemyAIMovement : MonoBehaviour
 {
     public GameObject enemy;
+    GameObject player;
     public GameObject ck1;
     public GameObject ck2;
     public GameObject ck3;
@@ -42,6 +43,7 @@ public class EnemyAIMovement : MonoBehaviour
     void Start()
     {
         enemyHealth = GetComponent<EnemyHealth>();
+        player = GameObject.Find("Player");
         rb = GetComponent<Rigidbody2D>();
         sailState = 3;
         hit = false;
@@ -63,6 +65,10 @@ public class EnemyAIMovement : MonoBehaviour
     }
     void FixedUpdate()
     {
+        if (enemy == null && player != null && Vector2.Distance(transform.position, player.transform.position) <= agroDistance)
+        {
+            enemy = player;
+        }
         // Sail health fraction scales torque and thrust, so 50 of 100 halves both.
         speedReduction = (float)enemyHealth.sailHealth / (float)enemyHealth.maxSailHealth;
 

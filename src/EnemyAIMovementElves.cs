@@ -10,6 +10,7 @@ public class EnemyAIMovementElves : MonoBehaviour
     public GameObject ck3;
     private bool check1 = true;
     public GameObject enemy;
+    GameObject player;
     GameObject culo;
     Rigidbody2D rb, rbEnemy;
     public int sailState;
@@ -39,6 +40,7 @@ public class EnemyAIMovementElves : MonoBehaviour
     void Start()
     {
         enemyHealth = GetComponent<EnemyHealth>();
+        player = GameObject.Find("Player");
         rb = GetComponent<Rigidbody2D>();
         sailState = 3;
         hit= false;
@@ -61,6 +63,10 @@ public class EnemyAIMovementElves : MonoBehaviour
 
     void FixedUpdate()
     {
+        if (enemy == null && player != null && Vector2.Distance(transform.position, player.transform.position) <= agroDistance)
+        {
+            enemy = player;
+        }
         speedReduction = (float)enemyHealth.sailHealth / (float)enemyHealth.maxSailHealth;
 
         if (!withoutCrew)

@@ -16,6 +16,7 @@ public class EnemyAIOrcs : MonoBehaviour
     bool check1 = true;
 
     public GameObject enemy;
+    GameObject player;
 
 
 
@@ -59,6 +60,7 @@ public class EnemyAIOrcs : MonoBehaviour
     void Start()
     {
         enemyHealth = GetComponent<EnemyHealth>();
+        player = GameObject.Find("Player");
         rb = GetComponent<Rigidbody2D>();
         sailState = 3;
         hit = false;
@@ -91,6 +93,10 @@ public class EnemyAIOrcs : MonoBehaviour
     }
     private void FixedUpdate()
     {
+        if (enemy == null && player != null && Vector2.Distance(transform.position, player.transform.position) <= agroDistance)
+        {
+            enemy = player;
+        }
         if (enemy != null)
         {
             enemyPos = enemy.transform;

@@ -4,6 +4,12 @@ public class EnemyTurretShip : MonoBehaviour
 {
     public GameObject target;
     public bool destroyed;
+
+    void Start()
+    {
+        target = GameObject.Find("Player");
+    }
+
     void Update()
     {
         if (!destroyed && target != null)
