@@ -51,14 +51,13 @@ public class ShopScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Cash must be strictly above the price, e.g. 50 cash at price 50 is refused. Each purchase
-    /// restores 5.
+    /// Cash must be at least the price, so 50 cash buys at price 50. Each purchase restores 5.
     /// </summary>
     public void buyHull(int price)
     {
         if (currentHull < maxHull)
         {
-            if(cash > price)
+            if(cash >= price)
             {
                 cash -= price;
                 cashText.text = (cash.ToString() + "$");
@@ -84,7 +83,7 @@ public class ShopScript : MonoBehaviour
     {
         if (currentCrew < maxCrew)
         {
-            if (cash > price)
+            if (cash >= price)
             {
                 cash -= price;
                 cashText.text = (cash.ToString() + "$");

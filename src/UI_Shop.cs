@@ -21,13 +21,13 @@ public class UI_Shop : MonoBehaviour
     }
 
     /// <summary>
-    /// type is not read; any call with at least one coin takes exactly one coin.
+    /// With at least one coin, takes exactly one and repairs 5 of type, as a shop purchase does.
     /// </summary>
     public void Repair(int type)
     {
         if (ScoreTextScript.coinAmount >= 1)
         {
-            Player.gameObject.GetComponent<ShipHealth>();
+            Player.gameObject.GetComponent<ShipHealth>().Repair(5, type);
             ScoreTextScript.coinAmount -= 1;
         }
     }

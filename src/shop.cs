@@ -8,14 +8,13 @@ public class shop : MonoBehaviour
     public GameObject Ship;
 
     /// <summary>
-    /// type is not read; spends one shared coin from ScoreTextScript, not this component's coin
-    /// field.
+    /// Repairs 5 of type for one shared coin from ScoreTextScript, not this component's coin field.
     /// </summary>
     public void repair(int type)
     {
         if (ScoreTextScript.coinAmount >= 1)
         {
-            Ship.gameObject.GetComponent<ShipHealth>();
+            Ship.gameObject.GetComponent<ShipHealth>().Repair(5, type);
             ScoreTextScript.coinAmount -= 1;
         }
     }
