@@ -25,7 +25,15 @@ public static class Program
         string line;
         while (!Host.quitCalled && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            string said = Play(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            string said;
+            try
+            {
+                said = Play(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is TargetInvocationException)
+            {
+                said = "cannot play " + line.Trim() + ": " + (e.InnerException ?? e).Message;
+            }
             Console.WriteLine(said ?? Show());
         }
     }

@@ -86,8 +86,8 @@ public class JobTests
         World.Sea(1);
         Vector3 start = WindScript.windDirection;
         World.Play("wait 300");
-        Assert.True(Vector3.Distance(start, WindScript.windDirection) > 0.01f);
-        Assert.True(Vector3.Distance(WindScript.windDirection, GameObject.FindGameObjectWithTag("Brujula").transform.up) < 0.001f);
+        Assert.True(Vector2.Distance(start, WindScript.windDirection) > 0.01f);
+        Assert.True(Vector2.Distance(WindScript.windDirection, GameObject.FindGameObjectWithTag("Brujula").transform.up) < 0.001f);
     }
 
     [Fact]
@@ -271,7 +271,7 @@ public class JobTests
         World.Play("key D 20");
         Assert.True(ship.transform.position.x > 1);
         Vector3 toPointer = (GameObject.Find("Pointer").transform.position - ship.transform.position).normalized;
-        Assert.True(Vector3.Distance(toPointer, GameObject.Find("Arrow").transform.up) < 0.01f);
+        Assert.True(Vector2.Distance(toPointer, GameObject.Find("Arrow").transform.up) < 0.01f);
         World.Play("key W 120");
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
     }

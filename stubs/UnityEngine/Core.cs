@@ -128,10 +128,13 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public float pitch = 1;
-        [NonSerialized] public bool isPlaying;
+        public void Play()
+        {
+        }
 
-        public void Play() => isPlaying = true;
-        public void PlayDelayed(float delay) => isPlaying = true;
+        public void PlayDelayed(float delay)
+        {
+        }
     }
 }
 

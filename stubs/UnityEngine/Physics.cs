@@ -20,7 +20,7 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            velocity = (velocity + force / mass * dt) * (1 / (1 + dt * drag));
+            velocity = (velocity + force * (dt / mass)) * (1 / (1 + dt * drag));
             angularVelocity = (angularVelocity + torque / mass * dt) * (1 / (1 + dt * angularDrag));
             force = Vector2.zero;
             torque = 0;
