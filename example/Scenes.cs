@@ -247,7 +247,7 @@ public static class Scenes
     /// </summary>
     static GameObject Enemy(string name, string faction, float x, float y, bool sideShoot)
     {
-        GameObject ship = Make(name, x, y, null, faction);
+        GameObject ship = Make(name, 0, 0, null, faction);
         ship.AddComponent<Rigidbody2D>().drag = 1;
         Collider(ship, 1, false);
         EnemyHealth health = ship.AddComponent<EnemyHealth>();
@@ -255,7 +255,7 @@ public static class Scenes
         bool elf = faction == "Elve";
         health.sails = Make("Sails", 0, 0, ship.transform).AddComponent<SpriteRenderer>();
         health.sailsShadow = Make("SailsShadow", 0, 0, ship.transform).AddComponent<SpriteRenderer>();
-        GameObject crew = Make("Crew", x, y, elf ? ship.transform : null);
+        GameObject crew = Make("Crew", 0, 0, elf ? ship.transform : null);
         health.hull = Make("Hull", 0, 0, ship.transform).AddComponent<SpriteRenderer>();
         health.lights = Make("Lights", 0, 0, ship.transform);
         GameObject cannons = Make("Cannons", 0, 0, ship.transform);
@@ -266,12 +266,12 @@ public static class Scenes
         List<GameObject> guns = new List<GameObject>();
         for (int i = 0; i < 10; i++)
         {
-            GameObject member = Make("Crew" + i, x, y, crew.transform);
+            GameObject member = Make("Crew" + i, 0, 0, crew.transform);
             if (elf)
             {
                 member.AddComponent<EnemyTurretShip>();
                 member.AddComponent<AudioSource>();
-                Make("Sprite", x, y, member.transform).AddComponent<SpriteRenderer>();
+                Make("Sprite", 0, 0, member.transform).AddComponent<SpriteRenderer>();
                 guns.Add(member);
             }
             else
@@ -285,7 +285,7 @@ public static class Scenes
         }
         else if (!elf)
         {
-            GameObject bow = Make("Bow", x, y + 1, cannons.transform);
+            GameObject bow = Make("Bow", 0, 1, cannons.transform);
             bow.transform.rotation = Quaternion.Euler(0, 0, -90);
             bow.AddComponent<AudioSource>();
             guns.Add(bow);
@@ -307,6 +307,7 @@ public static class Scenes
         Set(shoot, "bullet", Bullet(0, 5));
         Set(shoot, "bulletChained", Bullet(1, 5));
         Set(shoot, "bulletShrapnel", Bullet(2, 5));
+        ship.transform.position = new Vector3(x, y, 0);
         return ship;
     }
 

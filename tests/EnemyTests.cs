@@ -79,6 +79,27 @@ public class EnemyTests
         Assert.Equal(50, enemy.hullHealth);
     }
 
+    [Fact]
+    public void Shoot_FiresAVolleyPerSideThenReloadsOtherTypesOnlyReloadAndTheKeysReloadBoth()
+    {
+        World.Sea(4);
+        EnemyAIShoot broadside = World.Find<EnemyAIShoot>("Broadside"), bow = World.Find<EnemyAIShoot>("DwarfShip");
+        broadside.EnemyShoot(1, true);
+        broadside.EnemyShoot(1, true);
+        Assert.Equal(3, World.All<BulletScript>().Length);
+        broadside.EnemyShoot(1, false);
+        Assert.Equal(6, World.All<BulletScript>().Length);
+        World.Play("wait 110");
+        broadside.EnemyShoot(4, true);
+        broadside.EnemyShoot(1, true);
+        bow.EnemyShoot(1, true);
+        bow.EnemyShoot(1, false);
+        Assert.Equal(7, World.All<BulletScript>().Length);
+        World.Play("key Alpha2");
+        broadside.EnemyShoot(1, false);
+        Assert.Equal(7, World.All<BulletScript>().Length);
+    }
+
     [Theory]
     [InlineData("Broadside")]
     [InlineData("ElfShip")]
