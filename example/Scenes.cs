@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using TMPro;
@@ -12,8 +11,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
-    static readonly string[] factions = { "Dwarf", "Elve", "Orc", "Human" };
-
     public static void Register()
     {
         Host.scenes.Clear();
@@ -40,7 +37,7 @@ public static class Scenes
         Hud();
         // No script adds coins; the harbour starts with three so that its repair buttons can be tried.
         ScoreTextScript.coinAmount = 3;
-        GameObject ship = Ship("Human", false);
+        GameObject ship = Ship("Human");
         ship.tag = "Player";
         ship.AddComponent<MoveScript>();
         for (int i = 0; i < 3; i++)
@@ -72,10 +69,10 @@ public static class Scenes
         pause.AddComponent<Quit>();
 
         GameMaster gm = Make("GameMaster", 0, 0, null, "GM").AddComponent<GameMaster>();
-        gm.dwarfPrefab = Host.Prefab(Ship("Dwarf", true));
-        gm.elvePrefab = Host.Prefab(Ship("Elve", true));
-        gm.orcPrefab = Host.Prefab(Ship("Orc", true));
-        gm.humanPrefab = Host.Prefab(Ship("Human", true));
+        gm.dwarfPrefab = Host.Prefab(Ship("Dwarf"));
+        gm.elvePrefab = Host.Prefab(Ship("Elve"));
+        gm.orcPrefab = Host.Prefab(Ship("Orc"));
+        gm.humanPrefab = Host.Prefab(Ship("Human"));
         gm.dwarfStartingPosition = gm.elveStartingPosition = gm.orcStartingPosition = gm.humanStartingPosition = Make("Start", 0, 0).transform;
         gm.winText = winText;
         gm.lastCheckPointPos = new Vector2(0, -6);
@@ -114,7 +111,6 @@ public static class Scenes
             }
             GameObject upgrade = city.upgrade = Host.Prefab(Make("Upgrade" + i, 0, 0));
             Collider(upgrade, 1, true).gameObject.AddComponent<Upgrade>().UpgradeType = i;
-            upgrade.AddComponent<SpriteRenderer>().sprite = new Sprite();
         }
         Collider(Make("Island", 20, 0, null, "Isle"), 3, false);
         Collider(Make("Island", -20, 20, null, "Isle"), 3, false);
@@ -161,7 +157,7 @@ public static class Scenes
     /// A faction ship as the scripts index it: 0 sails, 1 their shadow, 2 hull, 3 Culo, 4 Right, 5
     /// Left, 6 cannons, 7 crew (on the elf ship turrets, which are its cannons), 8 the dwarf engine.
     /// </summary>
-    static GameObject Ship(string faction, bool prefab)
+    static GameObject Ship(string faction)
     {
         GameObject ship = Make(faction + "Ship", 0, 0, null, faction);
         Rigidbody2D body = ship.AddComponent<Rigidbody2D>();
@@ -319,8 +315,7 @@ public static class Scenes
         {
             for (int i = 0; i < perSide; i++)
             {
-                GameObject cannon = Make("Cannon", 0, 0, parent.transform);
-                cannon.transform.position = parent.transform.position + new Vector3(side == 0 ? -0.8f : 0.8f, i * 0.5f - 0.5f, 0);
+                GameObject cannon = Make("Cannon", side == 0 ? -0.8f : 0.8f, i * 0.5f - 0.5f, parent.transform);
                 cannon.transform.rotation = Quaternion.Euler(0, 0, side * 180);
                 cannon.AddComponent<AudioSource>();
                 cannons.Add(cannon);
@@ -346,7 +341,6 @@ public static class Scenes
         GameObject bullet = Host.Prefab(Make("Bullet", 0, 0, null, "Bullet"));
         bullet.AddComponent<Rigidbody2D>();
         Collider(bullet, 0.2f, false);
-        bullet.AddComponent<SpriteRenderer>().sprite = new Sprite();
         BulletScript script = bullet.AddComponent<BulletScript>();
         script.type = type;
         script.damage = damage;
