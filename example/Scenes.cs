@@ -181,22 +181,7 @@ public static class Scenes
         Collider(Make("Left", -1.5f, 0, ship.transform, "Left"), 0.5f, true);
         GameObject cannons = Make("Cannons", 0, 0, ship.transform);
         GameObject crew = Make("Crew", 0, 0, ship.transform);
-        List<GameObject> guns = new List<GameObject>();
-        for (int i = 0; i < 10; i++)
-        {
-            GameObject member = Make("Crew" + i, 0, 0, crew.transform);
-            if (faction == "Elve")
-            {
-                member.AddComponent<PlayerShipTurret>();
-                member.AddComponent<AudioSource>();
-                Make("Sprite", 0, 0, member.transform).AddComponent<SpriteRenderer>();
-                guns.Add(member);
-            }
-            else
-            {
-                member.AddComponent<SpriteRenderer>();
-            }
-        }
+        List<GameObject> guns = Crew<PlayerShipTurret>(crew, faction == "Elve");
         if (faction != "Elve")
         {
             guns.AddRange(Cannons(cannons, 3));
@@ -259,22 +244,7 @@ public static class Scenes
         {
             crew.transform.parent = ship.transform;
         }
-        List<GameObject> guns = new List<GameObject>();
-        for (int i = 0; i < 10; i++)
-        {
-            GameObject member = Make("Crew" + i, 0, 0, crew.transform);
-            if (elf)
-            {
-                member.AddComponent<EnemyTurretShip>();
-                member.AddComponent<AudioSource>();
-                Make("Sprite", 0, 0, member.transform).AddComponent<SpriteRenderer>();
-                guns.Add(member);
-            }
-            else
-            {
-                member.AddComponent<SpriteRenderer>();
-            }
-        }
+        List<GameObject> guns = Crew<EnemyTurretShip>(crew, elf);
         if (sideShoot)
         {
             guns.AddRange(Cannons(cannons, 3));
@@ -305,6 +275,31 @@ public static class Scenes
         Set(shoot, "bulletShrapnel", Bullet(2, 5));
         ship.transform.position = new Vector3(x, y, 0);
         return ship;
+    }
+
+    /// <summary>
+    /// Ten crew members; on an elf ship each is a turret, with its sprite on a child, and these are
+    /// returned as the ship's cannons.
+    /// </summary>
+    static List<GameObject> Crew<T>(GameObject crew, bool turrets) where T : Component, new()
+    {
+        List<GameObject> guns = new List<GameObject>();
+        for (int i = 0; i < 10; i++)
+        {
+            GameObject member = Make("Crew" + i, 0, 0, crew.transform);
+            if (turrets)
+            {
+                member.AddComponent<T>();
+                member.AddComponent<AudioSource>();
+                Make("Sprite", 0, 0, member.transform).AddComponent<SpriteRenderer>();
+                guns.Add(member);
+            }
+            else
+            {
+                member.AddComponent<SpriteRenderer>();
+            }
+        }
+        return guns;
     }
 
     /// <summary>Left cannons fire along -right, to port; the right ones are turned to starboard.</summary>
