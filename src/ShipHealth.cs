@@ -141,8 +141,8 @@ public class ShipHealth : MonoBehaviour
     }
 
     /// <summary>
-    /// Same type codes as ReceiveDamage. Health is not capped at max here, and sprites are not
-    /// refreshed.
+    /// Same type codes as ReceiveDamage. Crew is capped at max, as CrewLeftAlive needs; hull and
+    /// sails are not, and sprites are not refreshed.
     /// </summary>
     public void Repair(int amount, int type)
     {
@@ -155,6 +155,10 @@ public class ShipHealth : MonoBehaviour
         if(type == 1)
         {
             crewHealth += amount;
+            if (crewHealth > maxCrewHealth)
+            {
+                crewHealth = maxCrewHealth;
+            }
             crewHealthGameObject.AddHealth(amount);
             CrewLeftAlive();
         }

@@ -39,6 +39,12 @@ public class GameTests
         World.Play("click ShopRepair repair 2");
         Assert.Equal(65, ship.sailHealth);
         Assert.Equal(0, ScoreTextScript.coinAmount);
+        ScoreTextScript.coinAmount = 2;
+        World.Play("click UIShop Repair 1");
+        World.Play("click ShopRepair repair 1");
+        Assert.Equal(90, ship.crewHealth);
+        Assert.Equal(90, World.Find<HealthBar>("HealthbarCrew").Health);
+        Assert.Equal(0, ScoreTextScript.coinAmount);
     }
 
     [Theory]
