@@ -43,8 +43,8 @@ public class GameMaster : MonoBehaviour
         {
             instance = this;
 
-            // Only the first instance persists; a later duplicate is destroyed but the rest of its
-            // Awake still runs this frame.
+            // Only the first instance persists; a later duplicate is destroyed, but the rest of its
+            // Awake still runs this frame and hands the new scene's ship and menus to this one.
             DontDestroyOnLoad(instance);
 
         }
@@ -87,7 +87,12 @@ public class GameMaster : MonoBehaviour
         winText.SetActive(false);
         pauseMenu.SetActive(false);
 
-        
+        if (instance != this)
+        {
+            instance.player = player;
+            instance.pauseMenu = pauseMenu;
+            instance.winText = winText;
+        }
     }
 
     private void Update()

@@ -102,6 +102,26 @@ public class GameTests
     }
 
     [Fact]
+    public void Checkpoint_AfterAReloadTheKeptGameMasterRespawnsTheNewShipAndPauses()
+    {
+        ShipHealth ship = World.Sea(4);
+        World.Put(ship, 0, -3.95f);
+        ship.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -5);
+        World.Play("key Space");
+        World.Play("wait 1");
+        ship = World.Find<ShipHealth>("Player");
+        World.Put(ship, 5, 5);
+        ship.ReceiveDamage(90, 0);
+        World.Play("wait 1");
+        Assert.Equal(new Vector2(0, -6), (Vector2)ship.transform.position);
+        Assert.Equal(90, ship.hullHealth);
+        World.Play("key P");
+        Assert.NotNull(GameObject.Find("Pause"));
+        World.Play("click GameMaster Unpause");
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
     public void Money_GoesOnlyToTheShipNamedPlayer()
     {
         World.Sea(4);
