@@ -138,7 +138,7 @@ public static class Program
                 ShipMovement movement = g.GetComponent<ShipMovement>();
                 return $"Player ship ({g.tag}) {at}, sailState {movement.sailState}, realSpeed {movement.realSpeed:0.00}, hull {health.hullHealth}, crew {health.crewHealth}, sails {health.sailHealth}";
             case EnemyHealth enemy:
-                return $"Enemy {g.name} ({g.tag}) {at}, hull {enemy.hullHealth}, crew {enemy.crewHealth}, sails {enemy.sailHealth}";
+                return $"Enemy {g.name} ({g.tag}) {at}, hull {enemy.hullHealth}, crew {enemy.crewHealth}, sails {enemy.sailHealth}" + (enemy.lights.activeSelf ? ", lights" : "");
             case Engine engine when g.GetComponentInParent<EnemyHealth>() != null:
                 return $"  its engine {engine.engineHealth}/{engine.engineMaxHealth}";
             case ElgarAIPrueba _:

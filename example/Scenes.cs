@@ -258,7 +258,6 @@ public static class Scenes
         }
         health.maxHullHealth = health.maxCrewHealth = health.maxSailHealth = 100;
         health.damageReduction = 2;
-        health.inView = true;
         health.noSails = health.halfDamagedMediumSails = health.damagedMediumSails = new Sprite();
         health.hullRepaired = health.halfDamagedHull = health.fullDamagedHull = new Sprite();
         health.money = Host.Prefab(Make("Money", 0, 0));

@@ -121,6 +121,7 @@ public class EnemyHealth : MonoBehaviour
 
     public void Update()
     {
+        inView = hull.isVisible;
         if (DayNightCycle.day)
         {
             lights.SetActive(false);

@@ -54,16 +54,16 @@ public class EnemyTests
     [Fact]
     public void Lights_ShineAtNightOnlyInView()
     {
-        World.Sea(4);
-        EnemyHealth enemy = World.Find<EnemyHealth>("DwarfShip");
+        ShipHealth ship = World.Sea(4);
+        EnemyHealth enemy = World.Find<EnemyHealth>("DwarfShip"), far = World.Find<EnemyHealth>("Broadside");
         World.Play("wait 1");
         Assert.False(enemy.lights.activeSelf);
         World.Play("wait 3000");
         Assert.False(DayNightCycle.day);
-        Assert.True(enemy.lights.activeSelf);
-        enemy.inView = false;
+        World.Put(ship, enemy.transform.position.x + 5, enemy.transform.position.y);
         World.Play("wait 1");
-        Assert.False(enemy.lights.activeSelf);
+        Assert.True(enemy.lights.activeSelf);
+        Assert.False(far.lights.activeSelf);
     }
 
     [Fact]

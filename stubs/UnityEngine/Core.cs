@@ -97,7 +97,20 @@ namespace UnityEngine
     {
     }
 
-    public class SpriteRenderer : Component
+    public class Renderer : Component
+    {
+        /// <summary>Seen by the main camera: the object lies within the screen.</summary>
+        public bool isVisible
+        {
+            get
+            {
+                Vector3 point = Camera.main ? Camera.main.WorldToScreenPoint(transform.position) : new Vector3(-1, -1, 0);
+                return point.x >= 0 && point.x <= Screen.currentResolution.width && point.y >= 0 && point.y <= Screen.currentResolution.height;
+            }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
