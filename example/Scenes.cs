@@ -47,6 +47,7 @@ public static class Scenes
             Collider(rock, 0.5f, false);
             RockDamage damage = rock.AddComponent<RockDamage>();
             damage.damage = 10;
+            damage.type = i;
             damage.rock = rock;
         }
         Make("Pointer", 0, 12, null, "Pointer");

@@ -108,7 +108,6 @@ public class JobTests
 
         World.Sea(2);
         World.Play("aim -5 0");
-        World.Play("wait 1");
         Assert.All(World.Find<ShipShoot>("Player").cannons, turret => Assert.True(turret.transform.right.x > 0.99f));
     }
 
@@ -262,11 +261,11 @@ public class JobTests
         MainMenu.race = 4;
         ShipHealth ship = World.Find<ShipHealth>("Player");
         World.Play("wait 160");
-        Assert.Equal(80, ship.hullHealth);
+        Assert.Equal(80, ship.crewHealth);
         Assert.Empty(World.All<RockDamage>());
         Assert.Equal("3", World.Find<Text>("Coins").text);
-        World.Play("click UIShop Repair 0");
-        Assert.Equal(85, ship.hullHealth);
+        World.Play("click UIShop Repair 1");
+        Assert.Equal(85, ship.crewHealth);
         Assert.Equal(2, ScoreTextScript.coinAmount);
         World.Play("key D 20");
         Assert.True(ship.transform.position.x > 1);

@@ -81,6 +81,7 @@ namespace UnityEngine
         public static void Aim(float x, float y)
         {
             Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+            Run(1);
         }
     }
 }
