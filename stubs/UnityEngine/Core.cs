@@ -104,7 +104,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 point = Camera.main ? Camera.main.WorldToScreenPoint(transform.position) : new Vector3(-1, -1, 0);
+                Vector3 point = Camera.main.WorldToScreenPoint(transform.position);
                 return point.x >= 0 && point.x <= Screen.currentResolution.width && point.y >= 0 && point.y <= Screen.currentResolution.height;
             }
         }
