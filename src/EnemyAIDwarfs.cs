@@ -51,8 +51,8 @@ public class EnemyAIDwarfs : MonoBehaviour
     {
         if (hit)
         {
-            // Time is not reset when contact ends, so separate island contacts add up. After 8
-            // seconds in total, the ship backs off to a point 6 units behind its bow.
+            // Time is reset when contact ends, so only 8 seconds of one contact with an island
+            // make the ship back off to a point 6 units behind its bow.
             time += Time.deltaTime;
             if (time > 8)
             {
@@ -281,7 +281,8 @@ public class EnemyAIDwarfs : MonoBehaviour
     }
 
     /// <summary>
-    /// The contact handlers only toggle hit, and Update decides when to back off.
+    /// The contact handlers toggle hit (ending contact also resets the time), and Update decides
+    /// when to back off.
     /// </summary>
     private void OnCollisionEnter2D(Collision2D collision)
     {
@@ -295,6 +296,7 @@ public class EnemyAIDwarfs : MonoBehaviour
         if (collision.gameObject.CompareTag("Isle"))
         {
             hit = false;
+            time = 0;
         }
     }
 }

@@ -92,15 +92,15 @@ public class EnemyAIMovement : MonoBehaviour
                     angleRight = Mathf.Abs(Vector2.SignedAngle(transform.right, (enemyPos.position - transform.position)));
                     angleLeft = Mathf.Abs(Vector2.SignedAngle(-transform.right, (enemyPos.position - transform.position)));
 
-                    // Both assignments are negative, so until the first shot the ship always turns
-                    // in the same rotational direction.
+                    // Signed, so until the first shot the ship turns the short way to bring the
+                    // nearer beam to bear.
                     if (angleRight < angleLeft && !hasShoot)
                     {
-                        angle = -angleRight;
+                        angle = Vector2.SignedAngle(transform.right, (enemyPos.position - transform.position));
                     }
                     if (angleRight >= angleLeft && !hasShoot)
                     {
-                        angle = -angleLeft;
+                        angle = Vector2.SignedAngle(-transform.right, (enemyPos.position - transform.position));
                     }
 
                     // Within 1 degree of a side, that side fires (true means the left) and combat
@@ -255,6 +255,7 @@ public class EnemyAIMovement : MonoBehaviour
         if (collision.gameObject.CompareTag("Isle"))
         {
             hit = false;
+            time = 0;
         }
     }
 }

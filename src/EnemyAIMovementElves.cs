@@ -235,6 +235,7 @@ public class EnemyAIMovementElves : MonoBehaviour
         if (collision.gameObject.CompareTag("Isle"))
         {
             hit = false;
+            time = 0;
         }
     }
 }

@@ -323,6 +323,7 @@ public class EnemyAIOrcs : MonoBehaviour
         if (collision.gameObject.CompareTag("Isle"))
         {
             hit = false;
+            time = 0;
 
 
         }

@@ -114,6 +114,12 @@ public class EnemyAIShoot : MonoBehaviour
 
     private void Update()
     {
+        // Keys 1 to 3 are the player's ammunition keys (ShipShoot); only a ship named Player
+        // follows them, so the enemies keep their reloads.
+        if (gameObject.name != "Player")
+        {
+            return;
+        }
         // Switching ammunition forces both sides through a full reload; StopAllCoroutines first
         // keeps old reload timers from marking a side ready early.
         if (Input.GetKeyDown(KeyCode.Alpha1))

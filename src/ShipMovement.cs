@@ -248,9 +248,9 @@ public class ShipMovement : MonoBehaviour
             interpolateValue *= 3;
         }
 
-        // Direction comes from lastSailState rather than from comparing against realSpeed. The
-        // last step can overshoot the target by up to one step.
-        if (lastSailState > sailState)
+        // Direction comes from comparing realSpeed with the target, so a ramp that was cut short
+        // or zeroed in the shop still heads for it. The last step can overshoot by up to one step.
+        if (realSpeed > wantedSpeed)
         {
             for (int i = 0; realSpeed > wantedSpeed; i++)
             {

@@ -80,7 +80,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Shoot_FiresAVolleyPerSideThenReloadsOtherTypesOnlyReloadAndTheKeysReloadBoth()
+    public void Shoot_FiresAVolleyPerSideThenReloadsOtherTypesOnlyReloadAndThePlayersKeysLeaveThemAlone()
     {
         World.Sea(4);
         EnemyAIShoot broadside = World.Find<EnemyAIShoot>("Broadside"), bow = World.Find<EnemyAIShoot>("DwarfShip");
@@ -97,7 +97,7 @@ public class EnemyTests
         Assert.Equal(7, World.All<BulletScript>().Length);
         World.Play("key Alpha2");
         broadside.EnemyShoot(1, false);
-        Assert.Equal(7, World.All<BulletScript>().Length);
+        Assert.Equal(10, World.All<BulletScript>().Length);
     }
 
     [Theory]

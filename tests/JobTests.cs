@@ -78,6 +78,10 @@ public class JobTests
         movement.shopping = true;
         World.Play("key S");
         Assert.Equal(3, movement.sailState);
+        movement.shopping = false;
+        World.Play("key S");
+        World.Play("wait 20");
+        Assert.True(movement.realSpeed > 0.1f);
     }
 
     [Fact]
@@ -154,6 +158,14 @@ public class JobTests
         World.Play("wait 400");
         Assert.Same(ship.gameObject, ai.enemy);
         Assert.True(ai.hasShoot);
+
+        ship = World.Sea(4);
+        ai = World.Find<EnemyAIMovement>("Broadside");
+        ai.transform.rotation = Quaternion.identity;
+        World.Put(ship, ai.transform.position.x + 5, ai.transform.position.y + 2);
+        World.Play("wait 60");
+        Assert.True(ai.hasShoot);
+        Assert.InRange(ai.transform.up.x, -0.5f, 0);
     }
 
     [Fact]
@@ -276,7 +288,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Checkpoint_TakesTheGameMastersPositionAndSpaceOnEnteringReloads()
+    public void Checkpoint_TakesTheGameMastersPositionAndSpaceOnEnteringOrInsideReloads()
     {
         ShipHealth ship = World.Sea(4);
         Assert.Equal(new Vector2(0, -6), (Vector2)GameObject.Find("Checkpoint").transform.position);
@@ -285,6 +297,12 @@ public class JobTests
         World.Play("key Space");
         Assert.False(ship);
         Assert.NotNull(GameObject.Find("Player"));
+
+        ship = World.Sea(4);
+        World.Put(ship, 0, -5);
+        World.Play("wait 5");
+        World.Play("key Space");
+        Assert.False(ship);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // A stand-in for the Unity engine, not Unity: plain 2D physics. Bodies are integrated each fixed
-// step; circles that start to overlap get the trigger or collision messages. No contact response.
+// step; circles that start to overlap get the trigger or collision messages, and a trigger pair gets
+// OnTriggerStay2D every step it overlaps. No contact response.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -67,16 +68,18 @@ namespace UnityEngine
                         continue;
                     }
                     now.Add((a, b));
-                    if (touching.Contains((a, b)))
-                    {
-                        continue;
-                    }
+                    bool entering = !touching.Contains((a, b));
                     if (a.isTrigger || b.isTrigger)
                     {
-                        Host.SendToObject(a.gameObject, "OnTriggerEnter2D", b);
-                        Host.SendToObject(b.gameObject, "OnTriggerEnter2D", a);
+                        if (entering)
+                        {
+                            Host.SendToObject(a.gameObject, "OnTriggerEnter2D", b);
+                            Host.SendToObject(b.gameObject, "OnTriggerEnter2D", a);
+                        }
+                        Host.SendToObject(a.gameObject, "OnTriggerStay2D", b);
+                        Host.SendToObject(b.gameObject, "OnTriggerStay2D", a);
                     }
-                    else
+                    else if (entering)
                     {
                         Host.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b });
                         Host.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a });
