@@ -200,14 +200,14 @@ public class EnemyHealth : MonoBehaviour
         if (!CompareTag("Elve"))
         {
             Color colorCrew = originalCrew;
-            // Number of visible crew, despite the name: 45 of 100 crew rounds to 5 icons.
-            int deadMembers = Mathf.RoundToInt((float)crewHealth / maxCrewHealth * 10);
+            // Number of visible crew: 46 of 100 crew rounds to 5 icons.
+            int aliveMembers = Mathf.RoundToInt((float)crewHealth / maxCrewHealth * 10);
             for (int i = 0; i < 10; i++)
             {
                 colorCrew.a = 0;
                 crewMembers[i].GetComponent<SpriteRenderer>().color = colorCrew;
             }
-            for (int i = 0; i < deadMembers; i++)
+            for (int i = 0; i < aliveMembers; i++)
             {
 
                 crewMembers[i].GetComponent<SpriteRenderer>().color = originalCrew;
@@ -225,7 +225,7 @@ public class EnemyHealth : MonoBehaviour
         else
         {
             Color colorCrew = originalCrew;
-            int deadMembers = Mathf.RoundToInt((float)crewHealth / maxCrewHealth * 10);
+            int aliveMembers = Mathf.RoundToInt((float)crewHealth / maxCrewHealth * 10);
             for (int i = 0; i < 10; i++)
             {
                 colorCrew.a = 0;
@@ -243,7 +243,7 @@ public class EnemyHealth : MonoBehaviour
                 }
 
             }
-            for (int i = 0; i < deadMembers; i++)
+            for (int i = 0; i < aliveMembers; i++)
             {
 
                 crewMembers[i].GetComponentInChildren<SpriteRenderer>().color = originalCrew;
