@@ -50,8 +50,6 @@ public class Upgrade : MonoBehaviour
                     // Needs ShipShoot on the colliding object; stacked pickups compound, 10
                     // becomes 15, then 22.5.
                     collision.GetComponent<ShipShoot>().bulletSpeed *= 1.5f;
-                    ShipShoot ss = collision.GetComponent<ShipShoot>();
-                    ss.damage = ss.damage;
                     // Every upgrade type also restores all three health pools to full.
                     sh.hullHealth = sh.maxHullHealth;
                     sh.crewHealth = sh.maxCrewHealth;
