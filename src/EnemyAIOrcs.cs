@@ -105,7 +105,7 @@ public class EnemyAIOrcs : MonoBehaviour
         }
         // Torque and thrust scale with remaining sail, e.g. 30 of 60 sail gives 0.5; at zero sail
         // the ship can neither turn nor move.
-        speedReduction = (float)(enemyHealth.sailHealth) / (float)(enemyHealth.maxSailHealth);
+        speedReduction = (float)enemyHealth.sailHealth / (float)enemyHealth.maxSailHealth;
 
         // Once crew reaches zero, withoutCrew latches true and every steering and thrust step
         // below is skipped from then on.
@@ -159,17 +159,17 @@ public class EnemyAIOrcs : MonoBehaviour
 
                 if (angle < -1)
                 {
-                    rb.AddTorque(-rotationSpeed * (speedReduction));
+                    rb.AddTorque(-rotationSpeed * speedReduction);
 
                 }
                 if (angle > 1)
                 {
-                    rb.AddTorque(rotationSpeed * (speedReduction));
+                    rb.AddTorque(rotationSpeed * speedReduction);
 
                 }
-                if (angle < (1) && angle > (-1))
+                if (angle < 1 && angle > -1)
                 {
-                    rb.angularDrag = (compensate);
+                    rb.angularDrag = compensate;
                 }
                 // In chase mode the ship stops unless roughly facing its aim point; in patrol mode
                 // below it keeps half speed instead.
@@ -244,17 +244,17 @@ public class EnemyAIOrcs : MonoBehaviour
             // step and the slow-sail state becomes 1.
             if (angle < -1)
             {
-                rb.AddTorque(-rotationSpeed * (speedReduction));
+                rb.AddTorque(-rotationSpeed * speedReduction);
 
             }
             if (angle > 1)
             {
-                rb.AddTorque(rotationSpeed * (speedReduction));
+                rb.AddTorque(rotationSpeed * speedReduction);
 
             }
-            if (angle < (1) && angle > (-1))
+            if (angle < 1 && angle > -1)
             {
-                rb.angularDrag = (compensate);
+                rb.angularDrag = compensate;
             }
             if (angle < offset && angle > -offset) { sailState = 3; }
             else { sailState = 1; }
