@@ -194,7 +194,7 @@ public class ShipHealth : MonoBehaviour
             // Crew share in tenths, rounded: 37 of 100 gives 3.7, so four members stay visible.
             // Requires crewHealth <= maxCrewHealth, since a larger value would index past the ten
             // slots.
-            int crewPercentage = Mathf.RoundToInt((((float)crewHealth) / (float)maxCrewHealth) * 10);
+            int crewPercentage = Mathf.RoundToInt((float)crewHealth / (float)maxCrewHealth * 10);
             Debug.Log("crewPercentage" + crewPercentage);
             for (int i = 0; i < 10; i++)
             {
@@ -221,7 +221,7 @@ public class ShipHealth : MonoBehaviour
         {
             // Same tenths rule. Hidden slots also get their turret disabled, so only visible crew
             // can aim and fire.
-            int crewPercentage = Mathf.RoundToInt((((float)crewHealth) / (float)maxCrewHealth) * 10);
+            int crewPercentage = Mathf.RoundToInt((float)crewHealth / (float)maxCrewHealth * 10);
             for (int i = 0; i < 10; i++)
             {
                 tempOriginalCrew.a = 0;

@@ -94,11 +94,11 @@ public class ShipMovement : MonoBehaviour
             {
                 // A 0 to 1 factor from remaining engine or sail health. For sailing ships it
                 // scales only the wind bonus.
-                speedReduction = (((float)engine.engineHealth / (float)engine.engineMaxHealth));
+                speedReduction = (float)engine.engineHealth / (float)engine.engineMaxHealth;
             }
             else
             {
-                speedReduction = (((float)sh.sailHealth / (float)sh.maxSailHealth));
+                speedReduction = (float)sh.sailHealth / (float)sh.maxSailHealth;
             }
         }
         if (Input.GetKey(KeyCode.Q) == true)
